@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[CreateAssetMenu]
+public class TurretProperties : ScriptableObject
+{
+    public Gun tower;
+    public TakebleItem item;
+}

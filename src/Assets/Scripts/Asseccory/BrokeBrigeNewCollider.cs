@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class BrokeBrigeNewCollider : MonoBehaviour
+{
+    
+    private void OnTriggerEnter2D(Collider2D collision)
+    {
+        GameObject gameObject = collision.gameObject;
+        if (gameObject.TryGetComponent<Destructible>(out Destructible dest))
+        {
+            dest.TakeDamage(1000000, gameObject);
+        }
+    }
+    private void Start()
+    {
+        Invoke("BecomeNonTrigger", 0.1f);
+    }
+    public void BecomeNonTrigger()
+    {
+        GetComponent<Collider2D>().isTrigger = false;
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class DeletePreferences : MonoBehaviour
+{
+    public void Delete()
+    {
+        PlayerPrefs.DeleteAll();
+    }
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class GramaphoneStarter : MonoBehaviour
+{
+    public PlayGramaphone gramophone;
+    private void OnTriggerStay2D(Collider2D collision)
+    {
+        if (collision.gameObject.TryGetComponent<Player>(out Player pl))
+        {
+            gramophone.PlayGramophon();
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class LevelSyncTransition : MonoSingleton<LevelSyncTransition>
+{
+    void Start()
+    {
+        
+    }
+}

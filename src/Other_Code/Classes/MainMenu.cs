@@ -1,0 +1,50 @@
+using UnityEngine.SceneManagement;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ExitButton : MonoBehaviour
+{
+    public void Exit()
+    { 
+        Application.Quit();
+    }
+}
+
+public class StandartMenuButton : MonoBehaviour
+{
+    public GameObject thisWindow;
+    public GameObject anotherWindow;
+    public void OnButtonPress()
+    {
+        anotherWindow.SetActive(true);
+        thisWindow.SetActive(false);
+    }
+}
+public class StartTheGame : MonoBehaviour
+{
+    public int nextScene;
+    public bool next_Scene;
+    public void OnButtonPress()
+    {
+        Time.timeScale = 1;
+        if(next_Scene)
+        {
+            if(PlayerPrefs.GetInt("CurrentLVL") == 0)
+            {
+                SceneManager.LoadScene(1);
+            }
+            else if(PlayerPrefs.GetInt("CurrentLVL") == 1)
+            {
+                SceneManager.LoadScene(2);
+            }
+            else if (PlayerPrefs.GetInt("CurrentLVL") == 2)
+            {
+                SceneManager.LoadScene(0);
+            }
+        }
+        else
+        {
+            SceneManager.LoadScene(nextScene);
+        }
+    }
+}
