@@ -113,7 +113,13 @@ public class Level
         level.player.textHP = Label("HP text");
         level.player.countAmmoTXT = Label("Ammo text");
         level.player.gear_count = Label("Gear text");
-        level.player.possibleGuns[0] = level.player.anotherGun[0] = PlayerGun(0, Bullet(10, 20), 0.5f);
+        // The four guns by number: the tank's own, a mini gun, a shotgun and a rocket launcher.
+        Projectile bullet = Bullet(10, 20), rocket = Bullet(30, 8);
+        rocket.isRocket = true;
+        float[] rateOfFire = { 0.5f, 0.1f, 1, 1 };
+        for (int i = 0; i < 4; i++) level.player.possibleGuns[i] = PlayerGun(i, i == 3 ? rocket : bullet, rateOfFire[i]);
+        level.player.possibleGuns[2].GetComponent<Gun>().gunProperties.is_Gun_ShotGun = true;
+        level.player.anotherGun[0] = level.player.possibleGuns[0];
 
         var camera = Make("Camera", 0, 0);
         level.camera = camera.AddComponent<CameraBehavior>();

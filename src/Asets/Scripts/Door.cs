@@ -14,5 +14,6 @@ public class Door : MonoBehaviour
     {
         Destroy(col);
         animator.SetTrigger("Opening");
+        isOpened = true;
     }
 }

@@ -101,7 +101,10 @@ public class LevelController : MonoBehaviour
         print(PlayerPrefs.GetFloat("Speed"));
         PlayerPrefs.SetInt("FirstTowerNum", player.anotherGun[0].GetComponent<Gun>().NUM_OF_GUN);
         print(PlayerPrefs.GetInt("FirstTowerNum"));
-        PlayerPrefs.SetInt("SecondTowerNum", player.anotherGun[1].GetComponent<Gun>().NUM_OF_GUN);
+        if (player.anotherGun[1] != null)
+            PlayerPrefs.SetInt("SecondTowerNum", player.anotherGun[1].GetComponent<Gun>().NUM_OF_GUN);
+        else
+            PlayerPrefs.SetInt("SecondTowerNum", -1);
         print(PlayerPrefs.GetInt("SecondTowerNum"));
         PlayerPrefs.SetInt("currentNumberOf_anotherGun", player.currentNumberOf_anotherGun);
         print(PlayerPrefs.GetInt("currentNumberOf_anotherGun"));

@@ -40,15 +40,16 @@ public class Player : MonoBehaviour
             robot.speed = PlayerPrefs.GetFloat("Speed");
             anotherGun[0] = possibleGuns[PlayerPrefs.GetInt("FirstTowerNum")];
 
-            anotherGun[1] = possibleGuns[PlayerPrefs.GetInt("SecondTowerNum")];
+            if (PlayerPrefs.GetInt("SecondTowerNum") >= 0)
+                anotherGun[1] = possibleGuns[PlayerPrefs.GetInt("SecondTowerNum")];
 
             currentNumberOf_anotherGun = PlayerPrefs.GetInt("currentNumberOf_anotherGun");
             ammoCount[0] = PlayerPrefs.GetInt("ammoCount");
             ammoCount[1] = PlayerPrefs.GetInt("ammoCount1");
             gears = PlayerPrefs.GetInt("gearsCount");
-            gun = Instantiate(anotherGun[0], gameObject.transform).GetComponent<Gun>();
+            gun = Instantiate(anotherGun[currentNumberOf_anotherGun], gameObject.transform).GetComponent<Gun>();
         }
-        countAmmoTXT.text =" " + ammoCount[0].ToString()+" ";
+        countAmmoTXT.text =" " + ammoCount[currentNumberOf_anotherGun].ToString()+" ";
         gear_count.text = gears.ToString();
     }
 
