@@ -49,7 +49,12 @@ public class TakebleItem : MonoBehaviour
                     }
                 case (forWhat.gear): break;
 
-                case (forWhat.shield): { break; }
+                case (forWhat.shield):
+                    {
+                        player.shield_obj = Instantiate(player.shield_prefab, player.transform);
+                        Destroy(gameObject);
+                        break;
+                    }
                 case (forWhat.simpleAmmo):
                     {
                         player.GetAmmo_Or_New_Turret(0);

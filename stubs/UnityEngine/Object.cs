@@ -24,8 +24,10 @@ namespace UnityEngine
 
         public static void DontDestroyOnLoad(Object target) => Owner(target).transform.root.gameObject.kept = true;
 
-        public static T FindObjectOfType<T>() where T : Object =>
-            Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().FirstOrDefault();
+        public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
+
+        public static T[] FindObjectsOfType<T>() where T : Object =>
+            Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().ToArray();
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
             Clone(original, t => { t.localPosition = position; t.localAngle = rotation.Angle; });
