@@ -15,7 +15,7 @@ public class Shield : MonoBehaviour
     {
         animator = gameObject.GetComponent<Animator>();
         GetComponentInParent<Destructible>().shield = this;
-        if (generator != null)
+        if (generator != null && generator.Count > 0)
         {
             hasGenerator = true;
             foreach (var generator1 in generator)
