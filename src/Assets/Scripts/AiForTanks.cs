@@ -49,6 +49,7 @@ public class AiForTanks : MonoBehaviour
                 {
                     body.StopGo();
                     Invoke("StandUp", time_of_sleep);
+                    behaviorNow = behavior.sleep;
                     point_now = points[0];
                 }
             }
@@ -59,6 +60,7 @@ public class AiForTanks : MonoBehaviour
                 {
                     body.StopGo();
                     Invoke("StandUp", time_of_sleep);
+                    behaviorNow = behavior.sleep;
                     point_now = points[1];
                 }
             }
@@ -69,19 +71,22 @@ public class AiForTanks : MonoBehaviour
             {
 
                 body.Up();
-                if (transform.position.y < points[1].transform.position.y)
+                if (transform.position.y > points[1].transform.position.y)
                 {
                     body.StopGo();
                     Invoke("StandUp", time_of_sleep);
+                    behaviorNow = behavior.sleep;
                     point_now = points[0];
                 }
             }
             else if (point_now == points[0])
             {
                 body.Down();
-                if (transform.position.y > points[0].transform.position.y)
+                if (transform.position.y < points[0].transform.position.y)
                 {
                     body.StopGo();
+                    Invoke("StandUp", time_of_sleep);
+                    behaviorNow = behavior.sleep;
                     point_now = points[1];
                 }
             }
@@ -130,7 +135,8 @@ public class AiForTanks : MonoBehaviour
     }
     public void StandUp()
     {
-
+        if (behaviorNow == behavior.sleep)
+            behaviorNow = behavior.patrol;
     }
     public void Fight()
     {
