@@ -81,6 +81,7 @@ public class BossTank2 : Destructible
         if (!lc.brige_Was_Broken)
         {
             lc.brigeLink.BrokeTheBrige();
+            lc.brige_Was_Broken = true;
         }
     }
 
@@ -165,6 +166,7 @@ public class BossTank2 : Destructible
             {
                 NeedGoFlag();
                 needRotateToLeft = false;
+                return;
             }
             transform.Rotate(0, 0, 0.9f);
             i++;
