@@ -41,8 +41,7 @@ namespace UnityEngine
     {
         internal static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
 
-        static List<Collider2D> Colliders() =>
-            Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Collider2D>().Where(c => c.enabled).ToList();
+        static List<Collider2D> Colliders() => Object.FindObjectsOfType<Collider2D>().Where(c => c.enabled).ToList();
 
         // The nearest collider the ray crosses within the distance, triggers included, leaving out those that hold the origin.
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance)
@@ -74,7 +73,7 @@ namespace UnityEngine
         // Moves the bodies, then sends the contact messages of overlapping pairs under different roots, one side moving.
         internal static void Simulate()
         {
-            foreach (var body in Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Rigidbody2D>().ToList())
+            foreach (var body in Object.FindObjectsOfType<Rigidbody2D>())
                 body.transform.position += (Vector3)(body.velocity * Time.deltaTime);
             var colliders = Colliders();
             var now = new HashSet<(Collider2D, Collider2D)>();
