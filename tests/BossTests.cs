@@ -7,7 +7,7 @@ public class BossTests : World
 
     public BossTests() => level = Level.Build();
 
-    // The second boss facing up: its body, AI, HP bar, shadow prefab, landing zone and a central gun with three fire points.
+    // The second boss facing up: its body, AI, HP bar, shadow prefab and a central gun with three fire points.
     static BossTank2 SecondBoss(Level level, float x, float y)
     {
         var go = Level.Make("Boss", x, y);
@@ -22,7 +22,6 @@ public class BossTests : World
         go.AddComponent<Animator>();
         go.AddComponent<Rigidbody2D>();
         Level.Box(go, 2, false);
-        Level.Box(go, 4, true);
         var ai = go.AddComponent<AIForBoss2>();
         ai.player = level.player;
         ai.Can_run_after = ai.Can_jump_after = float.PositiveInfinity;
@@ -115,6 +114,7 @@ public class BossTests : World
         Assert.Equal(300, level.tank.HP);
 
         boss.GiveDmgAfterJump();
+        Engine.Step();
         Assert.True(level.camera.withBoomAnim);
         Assert.False(collider.isTrigger);
         Assert.Same(bridge.new_Map, map.sprite);
@@ -130,6 +130,15 @@ public class BossTests : World
         Engine.Step();
         level.player.transform.position = new Vector3(0, 0, 0);
         Engine.Step();
+        Assert.Equal(140, level.tank.HP);
+
+        // A landing beside the player hurts no one, then or at the next jump.
+        level.player.transform.position = new Vector3(0, -10, 0);
+        boss.GiveDmgAfterJump();
+        Engine.Run(0.1f);
+        level.player.transform.position = new Vector3(0, 0, 0);
+        boss.Jump(new Vector3(1, 0, 0));
+        Engine.Run(0.1f);
         Assert.Equal(140, level.tank.HP);
     }
 

@@ -87,5 +87,8 @@ public class DialogTests : World
         Assert.True(gramophone.GetComponent<Animator>().GetBool("PlayGramophon"));
         Assert.Same(gramophone.bossMusic, gramophone.cam_Audio.clip);
         Assert.True(gramophone.cam_Audio.isPlaying);
+        level.controller.musicOff();
+        Engine.Run(0.2f);
+        Assert.False(gramophone.cam_Audio.isPlaying);
     }
 }

@@ -3,7 +3,7 @@ using UnityEngine;
 public class GramaphoneStarter : MonoBehaviour
 {
     public PlayGramaphone gramophone;
-    private void OnTriggerStay2D(Collider2D collision)
+    private void OnTriggerEnter2D(Collider2D collision)
     {
         if (collision.gameObject.TryGetComponent<Player>(out Player pl))
         {

@@ -63,7 +63,7 @@ public class BossTank2 : Destructible
     public void GiveDmgAfterJump()
     {
         fel = true;
-        JoltTheCam();
+        Invoke("JoltTheCam", Time.fixedDeltaTime);
     }
     private void OnTriggerStay2D(Collider2D collision)
     {
@@ -78,6 +78,7 @@ public class BossTank2 : Destructible
     {
         pl.camera.ToJolt();
         col.isTrigger = false;
+        fel = false;
         if (!lc.brige_Was_Broken)
         {
             lc.brigeLink.BrokeTheBrige();
