@@ -2,24 +2,6 @@ using UnityEngine.SceneManagement;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class ExitButton : MonoBehaviour
-{
-    public void Exit()
-    { 
-        Application.Quit();
-    }
-}
-
-public class StandartMenuButton : MonoBehaviour
-{
-    public GameObject thisWindow;
-    public GameObject anotherWindow;
-    public void OnButtonPress()
-    {
-        anotherWindow.SetActive(true);
-        thisWindow.SetActive(false);
-    }
-}
 public class StartTheGame : MonoBehaviour
 {
     public int nextScene;

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ExitButton : MonoBehaviour
+{
+    public void Exit()
+    { 
+        Application.Quit();
+    }
+}
