@@ -31,7 +31,7 @@ public class Destructible : MonoBehaviour
                     tankHit.TakeDamage(dmg);
                     if (tankHit.gameObject.TryGetComponent<AiForTanks>(out AiForTanks ai_for_tanks) && go.tag == "enemy")
                     {
-                        tankHit.gameObject.GetComponent<AiForTanks>().JoinTheButtle(agressor);
+                        ai_for_tanks.JoinTheButtle(agressor);
                     }
                 }
                 else if (go.TryGetComponent<TurretTower>(out TurretTower tower))

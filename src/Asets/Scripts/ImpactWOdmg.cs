@@ -8,10 +8,9 @@ public class ImpactWOdmg : MonoBehaviour
     }
     private void OnTriggerEnter2D(Collider2D other)
     {
-        Collider2D collider = other;
-        if(collider.gameObject.TryGetComponent<Destructible>(out Destructible dest))
+        if(other.gameObject.TryGetComponent<Destructible>(out Destructible dest))
         {
-            dest.TakeDamage(50, collider.gameObject);
+            dest.TakeDamage(50, other.gameObject);
         }
     }
 }

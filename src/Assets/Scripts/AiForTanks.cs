@@ -33,7 +33,7 @@ public class AiForTanks : MonoBehaviour
     }
     public void JoinTheButtle(Player pla)
     {
-        behaviorNow = AiForTanks.behavior.fight;
+        behaviorNow = behavior.fight;
         look.target = pla;
         player = pla;
     }

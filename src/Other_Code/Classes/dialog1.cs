@@ -13,7 +13,7 @@ public class dialog1 : MonoBehaviour
     private float timer;
     public float rate_time;
     public char[] message;
-    public UnityEngine.UI.Text textField;
+    public Text textField;
     private GameObject textParent;
     private int coutLetters;
     public GameObject missed_QuestObj;
@@ -46,13 +46,11 @@ public class dialog1 : MonoBehaviour
         textField.text = "";
         if(coutLetters == 0)
         {
-            message = new char[a.Length];
             message = a.ToCharArray();
         }
         else if (player.hasQuestObject && !player.questClear)
         {
             coutLetters = 0;
-            message = new char[b.Length];
             message = b.ToCharArray();
             player.gameObject.GetComponent<Tank>().speed++;
             missed_QuestObj.SetActive(true);
@@ -61,13 +59,11 @@ public class dialog1 : MonoBehaviour
         else if(!player.hasQuestObject && !player.questClear)
         {
             coutLetters = 0;
-            message = new char[c.Length];
             message = c.ToCharArray();
         }
         else if(player.questClear && player.gears >= 5 && player.robot.HP <= player.robot.MaxHP - 50)
         {
             coutLetters = 0;
-            message = new char[d.Length];
             message = d.ToCharArray();
             player.robot.TakeDamage(-50);
             player.gears-=5;

@@ -5,10 +5,9 @@ public class BrokeBrigeNewCollider : MonoBehaviour
     
     private void OnTriggerEnter2D(Collider2D collision)
     {
-        GameObject gameObject = collision.gameObject;
-        if (gameObject.TryGetComponent<Destructible>(out Destructible dest))
+        if (collision.gameObject.TryGetComponent<Destructible>(out Destructible dest))
         {
-            dest.TakeDamage(1000000, gameObject);
+            dest.TakeDamage(1000000, collision.gameObject);
         }
     }
     private void Start()

@@ -127,11 +127,11 @@ public class BossTank2 : Destructible
     }
     public void Go()
     {
-        rig.velocity = new Vector2(0, 0) + (Vector2)(transform.up) * 2f;
+        rig.velocity = transform.up * 2f;
     }
     public void Run()
     {
-        rig.velocity = new Vector2(0, 0) + (Vector2)(transform.up) * 4f;
+        rig.velocity = transform.up * 4f;
     }
     void Update()
     {
@@ -199,11 +199,11 @@ public class BossTank2 : Destructible
             i = 0;
         }
     }
-    public new void TakeDamage(int dmg)
+    public void TakeDamage(int dmg)
     {
         HP -= dmg; //Вычитаем у нашего HP кол-во урона, которое было получено
         HP_Progressbar.enabled = true;
-        HP_Progressbar.fillAmount = (float)HP / (float)MaxHP;
+        HP_Progressbar.fillAmount = (float)HP / MaxHP;
         if (transform.root.tag == "enemy")
         {
             HP_Progressbar.color = new Color(HP_Progressbar.fillAmount, 1 - HP_Progressbar.fillAmount, 0);

@@ -41,8 +41,7 @@ public class BossTewersGuns : MonoBehaviour
                 {
                     gameObject.transform.up = target.transform.position - transform.position;
                 }
-                Vector3 x = gun.firePoint.transform.position;
-                RaycastHit2D hit = Physics2D.Raycast(x, transform.up, stepLength); // Определяем точку.
+                RaycastHit2D hit = Physics2D.Raycast(gun.firePoint.transform.position, transform.up, stepLength); // Определяем точку.
                 Transform aved = hit.collider != null ? hit.collider.transform.root : null;
                 var player = aved != null ? aved.GetComponent<Player>() : null;
                 if (player != null)
