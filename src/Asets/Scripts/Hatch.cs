@@ -31,9 +31,9 @@ public class Hatch : MonoBehaviour
     }
     public void BuildTower()
     {
-        TurretTower go = Instantiate(prefabOfTurret, transform.position, Quaternion.identity);
-        go.transform.SetParent(go.transform);
-        go.GetComponentInChildren<LookOnPlayer>().target = levelController.player;
+        TurretTower tower = Instantiate(prefabOfTurret, transform.position, Quaternion.identity);
+        tower.transform.SetParent(tower.transform);
+        tower.GetComponentInChildren<LookOnPlayer>().target = levelController.player;
         Destroy(gameObject);
     }
 }

@@ -234,9 +234,9 @@ public class BossTank2 : Destructible
     }
     void OnCollisionEnter2D(Collision2D collision)
     {
-        if (collision.gameObject.TryGetComponent<Player>(out Player response))
+        if (collision.gameObject.TryGetComponent<Player>(out Player player))
         {
-            response.gameObject.GetComponentInParent<Destructible>().TakeDamage(10, response.gameObject);
+            player.gameObject.GetComponentInParent<Destructible>().TakeDamage(10, player.gameObject);
         }
     }
     public void BossGunFire()

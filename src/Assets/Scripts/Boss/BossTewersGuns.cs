@@ -42,8 +42,8 @@ public class BossTewersGuns : MonoBehaviour
                     gameObject.transform.up = target.transform.position - transform.position;
                 }
                 RaycastHit2D hit = Physics2D.Raycast(gun.firePoint.transform.position, transform.up, stepLength); // Определяем точку.
-                Transform aved = hit.collider != null ? hit.collider.transform.root : null;
-                var player = aved != null ? aved.GetComponent<Player>() : null;
+                Transform hitRoot = hit.collider != null ? hit.collider.transform.root : null;
+                var player = hitRoot != null ? hitRoot.GetComponent<Player>() : null;
                 if (player != null)
                 {
                     gun.pl = player;
